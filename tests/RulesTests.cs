@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -49,5 +51,34 @@ public class RulesTests {
 	public void LevelFromStringTakesTheNumberOrGivesNull() {
 		Assert.Equal(7, Level.LevelFromString("7").level);
 		Assert.Null(Level.LevelFromString("dummy"));
+	}
+
+	[Fact]
+	public void EveryShippedLevelParsesAsItsFileSaysWithABlockForEveryTargetColour() {
+		BoardManager boardManager = new GameObject("Board").AddComponent<BoardManager>();
+		for (int number = 0; number <= 72; number++) {
+			Board board = boardManager.GetBoardForLevel(new Level(number));
+			string path = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Levels", number == 0 ? "level_test.txt" : "level_" + number.ToString("0000") + ".txt");
+			string[] rows = File.ReadAllText(path).Split('\n');
+			Assert.Equal(rows.Length, board.height);
+			HashSet<int> blockColours = new HashSet<int>();
+			for (int y = 0; y < rows.Length; y++) {
+				string[] cells = rows[rows.Length - 1 - y].Split(',');
+				for (int x = 0; x < cells.Length; x++) {
+					BoardObject boardObject = board.GetObjectForPosition(x, y);
+					Assert.Equal(cells[x] == ".", boardObject == null);
+					if (boardObject != null) {
+						Assert.Equal(cells[x][0], "wox"[(int)boardObject.type]);
+						Assert.True(boardObject.type == BoardObject.ObjectType.Wall || cells[x][1] - '0' == boardObject.color);
+						if (boardObject.type == BoardObject.ObjectType.Block) {
+							blockColours.Add(boardObject.color);
+						}
+					}
+				}
+			}
+			foreach (BoardObject target in board.targets) {
+				Assert.Contains(target.color, blockColours);
+			}
+		}
 	}
 }

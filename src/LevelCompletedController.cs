@@ -20,6 +20,7 @@ public class LevelCompletedController : MonoBehaviour {
 
 		//Check type and display rate app
 		CheckAndDisplayRate();
+		PlaySound();
 	}
 	
 	void SetInitialValues() {

@@ -88,8 +88,8 @@ namespace UnityEngine {
 	}
 
 	public class Texture : Object {
-		public int width;
-		public int height;
+		internal int width;
+		internal int height;
 		// RGB, three bytes a pixel, rows from the bottom.
 		internal byte[] pixels;
 

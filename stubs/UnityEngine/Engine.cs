@@ -39,7 +39,6 @@ namespace UnityEngine {
 			inFrame = true;
 			frameCount++;
 			Time.deltaTime = 1 / 60f;
-			Time.time = (float)Now;
 			Input.BeginFrame();
 			List<MonoBehaviour> behaviours = LiveBehaviours();
 			foreach (MonoBehaviour behaviour in behaviours) {
@@ -64,8 +63,8 @@ namespace UnityEngine {
 
 		// Everything the engine holds goes: objects, assets, scenes, input, prefs and time.
 		public static void Reset() {
-			foreach (GameObject gameObject in objects) {
-				gameObject.destroyed = true;
+			foreach (GameObject gameObject in objects.ToArray()) {
+				Remove(gameObject);
 			}
 			objects.Clear();
 			scenes.Clear();

@@ -62,10 +62,6 @@ namespace UnityEngine {
 		public override int GetHashCode() {
 			return x.GetHashCode() ^ (y.GetHashCode() << 2);
 		}
-
-		public override string ToString() {
-			return "(" + x + ", " + y + ")";
-		}
 	}
 
 	public struct Vector3 {
@@ -93,10 +89,6 @@ namespace UnityEngine {
 
 		public static Vector3 operator *(Vector3 a, float d) {
 			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public override string ToString() {
-			return "(" + x + ", " + y + ", " + z + ")";
 		}
 	}
 
@@ -138,10 +130,6 @@ namespace UnityEngine {
 		public static Color Lerp(Color a, Color b, float t) {
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public override string ToString() {
-			return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 

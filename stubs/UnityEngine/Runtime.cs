@@ -9,7 +9,6 @@ using UnityEngine.SocialPlatforms;
 namespace UnityEngine {
 	public static class Time {
 		public static float deltaTime;
-		public static float time;
 	}
 
 	public enum KeyCode {
@@ -237,7 +236,8 @@ namespace UnityEngine {
 		}
 	}
 
-	// Game Center is not here: the user is never authenticated and every report fails.
+	// Game Center is not here: it prints what it is asked, the user is never authenticated and every
+	// report fails.
 	public static class Social {
 		private class LocalUser : ILocalUser {
 			public bool authenticated {
@@ -245,6 +245,7 @@ namespace UnityEngine {
 			}
 
 			public void Authenticate(Action<bool> callback) {
+				Console.WriteLine("game center authenticate");
 				callback(false);
 			}
 		}
@@ -252,10 +253,12 @@ namespace UnityEngine {
 		public static ILocalUser localUser { get; } = new LocalUser();
 
 		public static void ReportScore(long score, string board, Action<bool> callback) {
+			Console.WriteLine("game center score " + board + " " + score);
 			callback(false);
 		}
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) {
+			Console.WriteLine("game center achievement " + achievementID);
 			callback(false);
 		}
 	}

@@ -118,7 +118,7 @@ public class GameController : MonoBehaviour {
 		CheckScreenChanges();
 
 		//Check for level completion
-		if (!completed) {
+		if (!completed && level != null) {
 			// Once completed is set it stays set for this scene, so completion actions fire only
 			// once.
 			CheckCompletion();

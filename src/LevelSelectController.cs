@@ -63,7 +63,7 @@ public class LevelSelectController : MonoBehaviour {
 			float delay = Singleton<MyApplication>.Instance.fader.FadeIn();
 
 			//Log event
-			Singleton<MyApplication>.Instance.logController.LogEvent("Interação", "Selecionou Level", int.Parse(level.level.arguments));
+			Singleton<MyApplication>.Instance.logController.LogEvent("Interação", "Selecionou Level", int.TryParse(level.level.arguments, out int levelNumber) ? levelNumber : 0);
 
 			//Load after delay for logging
 			StartCoroutine(DelayedLoadLevel(level, delay));
@@ -79,7 +79,7 @@ public class LevelSelectController : MonoBehaviour {
 			level.LoadLevel ();
 		} else {
 			//Check level
-			int clickedLevel = int.Parse(level.level.arguments);
+			int.TryParse(level.level.arguments, out int clickedLevel);
 			// Icons past level 36 lead to the demo message in the demo build.
 			if (clickedLevel <= 36) {
 				level.LoadLevel ();

@@ -64,6 +64,7 @@ public class TakeScreenshot : MonoBehaviour {
 		Destroy(renderTexture);
 		
 		byte[] bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		// Saved in a Screenshots folder under the data path; WriteAllBytes throws if that folder
 		// is missing.
 		string filename = ScreenShotNameAndPath(resWidth, resHeight);

@@ -99,6 +99,11 @@ public class JobTests : IDisposable {
 		Assert.Contains("ga event Interação/Selecionou Level/1", opened);
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal("1", MadLevel.arguments);
+		Complete(72);
+		string dummy = Run("load Level Select", "icon 73");
+		Assert.Contains("ga event Interação/Selecionou Level\n", dummy);
+		Assert.Equal("Dummy", MadLevel.lastPlayedLevelName);
+		Assert.Equal("Level Select", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -21,10 +21,10 @@ public class Block : MonoBehaviour {
 		boardPosition = gameObject.GetComponent<BoardPosition>();
 		colored = gameObject.GetComponent<Colored>();
 		animator = gameObject.GetComponent<Animator>();
-		GameObject walkControllerObject = GameObject.FindWithTag("GameController");
-        if (walkControllerObject != null)
+		GameObject gameControllerObject = GameObject.FindWithTag("GameController");
+        if (gameControllerObject != null)
         {
-            gameController = walkControllerObject.GetComponent<GameController>();
+            gameController = gameControllerObject.GetComponent<GameController>();
         }
 	}
 	void Start () {

@@ -132,7 +132,7 @@ public class Block : MonoBehaviour {
 		}
 	}
 	Vector2 GetMousePosition() {
-		return (Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition);
+		return Camera.main.ScreenToWorldPoint (Input.mousePosition);
 	}
 	/// <summary>
 	/// The larger axis wins and a tie goes to the vertical axis, so the result is always one of the

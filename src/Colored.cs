@@ -11,7 +11,7 @@ public class Colored : MonoBehaviour {
 		if (spriteRenderer != null) {
 			spriteRenderer.color = color;
 		}
-		SpriteRenderer[] childSpriteRenderers = (SpriteRenderer[])GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer[] childSpriteRenderers = GetComponentsInChildren<SpriteRenderer>();
 		foreach (SpriteRenderer childSpriteRenderer in childSpriteRenderers) {
 			childSpriteRenderer.color = color;
 		}

@@ -38,7 +38,7 @@ public class InputController : MonoBehaviour {
 			// Ended and Canceled frames still count as handled, so OnTouchUp runs on the next
 			// frame with no input.
 			if (touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended) {
-				Vector2 inputPosition = (Vector2)Camera.main.ScreenToWorldPoint(touch.position);
+				Vector2 inputPosition = Camera.main.ScreenToWorldPoint(touch.position);
 				OnTouch(inputPosition);
 			}
 		}
@@ -47,7 +47,7 @@ public class InputController : MonoBehaviour {
 		if (!inputHandled && Input.GetMouseButton(0)) {
 			inputHandled = true;
 			touching = true;
-			Vector2 inputPosition = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 inputPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			OnTouch(inputPosition);
 		}
 
@@ -77,7 +77,7 @@ public class InputController : MonoBehaviour {
 				}
 
 				if (block.IsReceivingInput()) {
-					float currentDistance = Vector2.Distance(inputPosition, (Vector2)block.transform.position);
+					float currentDistance = Vector2.Distance(inputPosition, block.transform.position);
 					if (currentDistance < minimumDistance) {
 						if (closestBlock == null || currentDistance < distance) {
 							closestBlock = block;

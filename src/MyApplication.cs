@@ -36,13 +36,12 @@ public class MyApplication : Singleton<MyApplication> {
 
 	//Screen physical inches
 	public float ScreenInches() {
-		float a = Screen.width * Screen.width;
-		float b = Screen.height * Screen.height;
-		float c = a + b;
-		c = Mathf.Sqrt(c);
+		float widthSquared = Screen.width * Screen.width;
+		float heightSquared = Screen.height * Screen.height;
+		float diagonal = widthSquared + heightSquared;
+		diagonal = Mathf.Sqrt(diagonal);
 		// Screen.dpi can be 0 on some devices, which makes the result infinite and so counts as a
 		// tablet.
-		float d = c / Screen.dpi;
-		return d;
+		return diagonal / Screen.dpi;
 	}
 }

@@ -68,8 +68,7 @@ public class BoardManager : MonoBehaviour {
 		for (int j = -1; j <= board.width; j++) {
 			for (int i = -1; i <= board.height; i++) {
 				if (j == -1 || j == board.width || i == -1 || i == board.height) {
-					GameObject newObject = null;
-					newObject = (GameObject)Instantiate(wallPrefab);
+					GameObject newObject = (GameObject)Instantiate(wallPrefab);
 					newObject.transform.SetParent(wallsLayer);
 					BoardPosition boardPosition = newObject.GetComponent<BoardPosition>();
 					if (boardPosition != null) {

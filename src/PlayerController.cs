@@ -85,7 +85,7 @@ public class PlayerController : MonoBehaviour {
 		int lastLevel = GetLastLevelCompleted();
 		
 		//If has completed at least the first level
-		if (GetLastLevelCompleted() > 0) {
+		if (lastLevel > 0) {
 			SendLevelCompletedToGameSparks(lastLevel);
 		}
 	}

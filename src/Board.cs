@@ -25,23 +25,23 @@ public class Board {
 			if (rowsStrings[i].Length > 0) {
 				List<string> columnsStrings = new List<string>(rowsStrings[i].Split(","[0]));
 				for (int j = 0; j < columnsStrings.Count; j++) {
-					string objects = columnsStrings[j];
-					objects = objects.Trim();
-					if (objects != null) {
+					string cell = columnsStrings[j];
+					cell = cell.Trim();
+					if (cell != null) {
 						BoardObject boardObject = null;
 						// Cells hold a letter and then one colour digit. A missing or non-digit
 						// colour throws from Substring or Parse.
-						if (objects.StartsWith("w")) {
+						if (cell.StartsWith("w")) {
 							boardObject = new BoardObject(BoardObject.ObjectType.Wall, 0);
 							walls.Add(boardObject);
-						} else  if (objects.StartsWith("o")) {
-							string color = objects.Substring(1,1);
+						} else  if (cell.StartsWith("o")) {
+							string color = cell.Substring(1,1);
 							// Blocks with colour 9 are not player-controllable; they can only be
 							// pushed.
 							boardObject = new BoardObject(BoardObject.ObjectType.Block, System.Int32.Parse(color), System.Int32.Parse(color) < 9);
 							blocks.Add(boardObject);
-						} else  if (objects.StartsWith("x")) {
-							string color = objects.Substring(1,1);
+						} else  if (cell.StartsWith("x")) {
+							string color = cell.Substring(1,1);
 							boardObject = new BoardObject(BoardObject.ObjectType.Target, System.Int32.Parse(color));
 							targets.Add(boardObject);
 						}

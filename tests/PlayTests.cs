@@ -6,8 +6,8 @@ using MadLevelManager;
 using UnityEngine;
 using Xunit;
 
-// One test a job of the game, played through the example's scenes, frames and input.
-public class JobTests : IDisposable {
+// One test for each thing the game offers, played through the example's scenes, frames and input.
+public class PlayTests : IDisposable {
 	private readonly StringWriter output = new StringWriter();
 	private readonly TextWriter console = Console.Out;
 
